@@ -1,0 +1,54 @@
+// The host's part: builds one scene in code as Unity would load it (objects created inactive, fields
+// set, then activated), steps a few frames and prints what the scene shows.
+using System;
+using UnityEngine;
+
+static class Program
+{
+	static void Main()
+	{
+		var coldRamp = new Texture2D(4, 1) { name = "ColdRamp" };
+		var warmRamp = new Texture2D(4, 1) { name = "WarmRamp" };
+		var otherRamp = new Texture2D(4, 1) { name = "OtherRamp" };
+
+		var scene = new GameObject("Scene");
+		scene.SetActive(false);
+		var root = scene.AddComponent<SceneStyleRoot>();
+		var rock = AddRenderer(scene, "Rock", coldRamp);
+		var tree = AddRenderer(scene, "Tree", otherRamp);
+		var style = scene.AddComponent<SceneStyle>();
+		style.SceneRoot = root;
+		style.RampSwaps = new[] { new RampSwap { OriginalRamp = coldRamp, NewRamp = warmRamp } };
+
+		var runner = new GameObject("Runner");
+		runner.transform.parent = scene.transform;
+		var animation = runner.AddComponent<Animation>();
+		animation.AddClip(new AnimationClip(), "Run");
+		animation.AddClip(new AnimationClip(), "Jump");
+		runner.AddComponent<RandomizeAnimationTime>();
+
+		scene.SetActive(true);
+		for (int i = 0; i < 3; i++)
+			Frame.Step();
+
+		foreach (var renderer in new[] { rock, tree })
+		{
+			var block = new MaterialPropertyBlock();
+			renderer.GetPropertyBlock(block);
+			Console.WriteLine(renderer.name + " _LightRamp: " + (block.GetTexture("_LightRamp")?.name ?? "none"));
+		}
+		Console.WriteLine("Current style: " + root.Current?.name);
+		foreach (AnimationState state in animation)
+			Console.WriteLine("Animation " + state.name + " time: " + state.normalizedTime);
+	}
+
+	static Renderer AddRenderer(GameObject parent, string name, Texture ramp)
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		var renderer = go.AddComponent<MeshRenderer>();
+		renderer.sharedMaterial = new Material();
+		renderer.sharedMaterial.SetTexture("_LightRamp", ramp);
+		return renderer;
+	}
+}
