@@ -1,4 +1,7 @@
 using System;
+using System.Collections;
+using System.IO;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -22,5 +25,24 @@ public class EngineTest : IDisposable
 		var go = new GameObject(name);
 		go.transform.parent = parent?.transform;
 		return go.AddComponent<T>();
+	}
+
+	protected static void WriteResource(string path, string text)
+	{
+		path = Path.Combine(AppContext.BaseDirectory, "Resources", path);
+		Directory.CreateDirectory(Path.GetDirectoryName(path));
+		File.WriteAllText(path, text);
+	}
+
+	/// <summary>Steps frames until the coroutine ends, giving the network time between them.</summary>
+	protected static void RunToEnd(IEnumerator routine)
+	{
+		var coroutine = Ticker.Run(routine);
+		for (int i = 0; i < 1000 && !coroutine.Done; i++)
+		{
+			Frame.Step();
+			Thread.Sleep(5);
+		}
+		Assert.True(coroutine.Done);
 	}
 }

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -59,8 +58,7 @@ public class SceneTests : EngineTest
 		var style = scene.AddComponent<SceneStyle>();
 		style.SceneRoot = root;
 		style.RampSwaps = new[] { new RampSwap { OriginalRamp = cold, NewRamp = warm } };
-		Directory.CreateDirectory(Path.Combine(System.AppContext.BaseDirectory, "Resources/Textures"));
-		File.WriteAllText(Path.Combine(System.AppContext.BaseDirectory, "Resources/Textures/Bark.png"), "");
+		WriteResource("Textures/Bark.png", "");
 		style.SetTextures = new[] { new SetTexture { Renderer = other, TextureResource = "Textures/Bark" } };
 
 		scene.SetActive(true);

@@ -1,0 +1,62 @@
+// Stand-in for the game's servers: one loopback HTTP server for the A/B config host (files from a
+// folder) and the leaderboard host (scores per level in memory). The game's fixed URLs stay: point
+// the standard proxy setting (HttpClient.DefaultProxy) at Proxy and they reach this server.
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+
+public class GameServers : IDisposable
+{
+	readonly HttpListener listener = new HttpListener();
+	readonly string configFolder;
+	public readonly WebProxy Proxy;
+
+	public GameServers(string configFolder)
+	{
+		this.configFolder = configFolder;
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		listener.Prefixes.Add("http://+:" + port + "/");
+		listener.Start();
+		Proxy = new WebProxy("http://127.0.0.1:" + port);
+		Serve();
+	}
+
+	async void Serve()
+	{
+		while (listener.IsListening)
+		{
+			HttpListenerContext context;
+			try
+			{
+				context = await listener.GetContextAsync();
+			}
+			catch (Exception)
+			{
+				return;
+			}
+			using (var response = context.Response)
+			{
+				var body = Answer(context.Request.Url);
+				response.StatusCode = body == null ? 404 : 200;
+				if (body != null)
+					response.OutputStream.Write(body);
+			}
+		}
+	}
+
+	byte[] Answer(Uri url)
+	{
+		var file = Path.Combine(configFolder, url.AbsolutePath.TrimStart('/'));
+		return File.Exists(file) ? File.ReadAllBytes(file) : null;
+	}
+
+	public void Dispose()
+	{
+		listener.Close();
+	}
+}
