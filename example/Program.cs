@@ -2,10 +2,17 @@
 // set, then activated), steps a few frames and prints what the scene shows.
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 
-static class Program
+public static class Program
 {
 	static void Main()
+	{
+		Style();
+		Store();
+	}
+
+	static void Style()
 	{
 		var coldRamp = new Texture2D(4, 1) { name = "ColdRamp" };
 		var warmRamp = new Texture2D(4, 1) { name = "WarmRamp" };
@@ -50,5 +57,47 @@ static class Program
 		renderer.sharedMaterial = new Material();
 		renderer.sharedMaterial.SetTexture("_LightRamp", ramp);
 		return renderer;
+	}
+
+	static void Store()
+	{
+		var store = AddStore();
+		for (int i = 0; i < store.Items.Count; i++)
+			GoogleIAB.Prices[store.Items[i].Id] = "$" + (i + 0.99);
+		bool? available = null;
+		store.OnStoreAvailable(answer => available = answer);
+		while (available == null)
+			Frame.Step();
+		Console.WriteLine("Store available: " + available);
+		foreach (var item in store.Items)
+			Console.WriteLine(item.Description + " " + item.MarketPrice);
+	}
+
+	/// <summary>
+	/// What the store needs: Gui2 with its views, audio, Kongregate, the billing manager and the store.
+	/// </summary>
+	public static StoreManager AddStore()
+	{
+		var gui = new GameObject("Gui");
+		gui.SetActive(false);
+		gui.AddComponent<Animation>();
+		gui.AddComponent<AudioSource>();
+		gui.AddComponent<MainAudio>();
+		gui.AddComponent<KongregateIntegration>();
+		gui.AddComponent<GoogleIABManager>();
+		var views = gui.AddComponent<Gui2>();
+		views.CurrencyCounterView = gui.AddComponent<CurrencyCounterView>();
+		views.CoinStoreView = gui.AddComponent<CoinStoreView>();
+		views.CoinStoreView.Total = gui.AddComponent<Text>();
+		views.ReviveStoreView = gui.AddComponent<ReviveStoreView>();
+		views.ReviveStoreView.Total = gui.AddComponent<Text>();
+		var process = new GameObject("StoreProcess");
+		process.transform.parent = gui.transform;
+		process.SetActive(false);
+		views.StoreProcessView = process.AddComponent<StoreProcessView>();
+		views.StoreProcessView.Message = process.AddComponent<Text>();
+		var store = gui.AddComponent<StoreManager>();
+		gui.SetActive(true);
+		return store;
 	}
 }

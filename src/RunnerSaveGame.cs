@@ -13,4 +13,29 @@ public static class RunnerSaveGame
 		get { return PlayerPrefs.GetString("LevelVariation"); }
 		set { PlayerPrefs.SetString("LevelVariation", value); }
 	}
+
+	public static int Coins
+	{
+		get { return PlayerPrefs.GetInt("Coins"); }
+	}
+
+	public static int Revives
+	{
+		get { return PlayerPrefs.GetInt("Revives"); }
+	}
+
+	public static void AddCoinsStore(int amount)
+	{
+		PlayerPrefs.SetInt("Coins", Coins + amount);
+	}
+
+	public static void AddRevives(int amount)
+	{
+		PlayerPrefs.SetInt("Revives", Revives + amount);
+	}
+
+	public static void SetPowerUpOwned(string powerUp, bool owned)
+	{
+		PlayerPrefs.SetInt("PowerUp " + powerUp, owned ? 1 : 0);
+	}
 }

@@ -127,14 +127,9 @@ namespace UnityEngine
 	/// <summary>Stand-in only: the engine's frame loop, stepped by the host's part.</summary>
 	public static class Frame
 	{
-		internal static List<Action> nextFrame = new List<Action>();
-
-		/// <summary>Runs what arrived since the last frame, Start once, then Update and LateUpdate on active behaviours.</summary>
+		/// <summary>Start once, then Update and LateUpdate on active behaviours.</summary>
 		public static void Step()
 		{
-			var arrived = nextFrame;
-			nextFrame = new List<Action>();
-			arrived.ForEach(a => a());
 			foreach (var b in Active().Where(b => !b.started))
 			{
 				b.started = true;
