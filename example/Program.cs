@@ -1,6 +1,8 @@
 // The host's part: builds one scene in code as Unity would load it (objects created inactive, fields
 // set, then activated), steps a few frames and prints what the scene shows.
 using System;
+using System.Net.Http;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -10,6 +12,26 @@ public static class Program
 	{
 		Style();
 		Store();
+		Social();
+	}
+
+	/// <summary>
+	/// Face and TestSocial, with the game's servers stood in for on this machine.
+	/// </summary>
+	static void Social()
+	{
+		using (var servers = new GameServers(AppContext.BaseDirectory))
+		{
+			HttpClient.DefaultProxy = servers.Proxy;
+			var social = new GameObject("Social");
+			social.AddComponent<SeltaTra.Face>();
+			social.AddComponent<TestSocial>();
+			for (int i = 0; i < 300; i++)
+			{
+				Frame.Step();
+				Thread.Sleep(5);
+			}
+		}
 	}
 
 	static void Style()

@@ -2,15 +2,19 @@
 // folder) and the leaderboard host (scores per level in memory). The game's fixed URLs stay: point
 // the standard proxy setting (HttpClient.DefaultProxy) at Proxy and they reach this server.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Text;
+using System.Text.Json;
+using System.Web;
 
 public class GameServers : IDisposable
 {
 	readonly HttpListener listener = new HttpListener();
 	readonly string configFolder;
+	readonly Dictionary<string, Dictionary<string, (string name, int points)>> boards = new Dictionary<string, Dictionary<string, (string name, int points)>>();
 	public readonly WebProxy Proxy;
 
 	public GameServers(string configFolder)
@@ -49,8 +53,17 @@ public class GameServers : IDisposable
 		}
 	}
 
+	/// <summary>Leaderboards: send?level=&amp;id=&amp;name=&amp;points= keeps a player's best and answers the board, as global?level= does.</summary>
 	byte[] Answer(Uri url)
 	{
+		var query = HttpUtility.ParseQueryString(url.Query);
+		if (url.AbsolutePath == "/send" || url.AbsolutePath == "/global")
+		{
+			var board = boards.TryGetValue(query["level"], out var found) ? found : boards[query["level"]] = new Dictionary<string, (string name, int points)>();
+			if (url.AbsolutePath == "/send" && (!board.TryGetValue(query["id"], out var best) || best.points < int.Parse(query["points"])))
+				board[query["id"]] = (query["name"], int.Parse(query["points"]));
+			return JsonSerializer.SerializeToUtf8Bytes(new { leaderboard = board.Values.OrderByDescending(e => e.points).Select(e => new { playername = e.name, e.points }) });
+		}
 		var file = Path.Combine(configFolder, url.AbsolutePath.TrimStart('/'));
 		return File.Exists(file) ? File.ReadAllBytes(file) : null;
 	}
