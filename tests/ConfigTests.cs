@@ -20,6 +20,7 @@ public class ConfigTests : EngineTest
 	public void ReadPrefersDownloadThenLevelVariationThenDefault()
 	{
 		RunnerSaveGame.LevelVariation = "blue";
+		WriteResource("blue/old.yaml", "blue old");
 		WriteResource("blue/speed.yaml", "blue speed");
 		WriteResource("Default/speed.yaml", "default speed");
 		WriteResource("Default/coins.yaml", "default coins");
