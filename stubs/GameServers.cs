@@ -60,8 +60,9 @@ public class GameServers : IDisposable
 		if (url.AbsolutePath == "/send" || url.AbsolutePath == "/global")
 		{
 			var board = boards.TryGetValue(query["level"], out var found) ? found : boards[query["level"]] = new Dictionary<string, (string name, int points)>();
-			if (url.AbsolutePath == "/send" && (!board.TryGetValue(query["id"], out var best) || best.points < int.Parse(query["points"])))
-				board[query["id"]] = (query["name"], int.Parse(query["points"]));
+			int points = url.AbsolutePath == "/send" ? int.Parse(query["points"]) : 0;
+			if (url.AbsolutePath == "/send" && (!board.TryGetValue(query["id"], out var best) || best.points < points))
+				board[query["id"]] = (query["name"], points);
 			return JsonSerializer.SerializeToUtf8Bytes(new { leaderboard = board.Values.OrderByDescending(e => e.points).Select(e => new { playername = e.name, e.points }) });
 		}
 		var file = Path.Combine(configFolder, url.AbsolutePath.TrimStart('/'));

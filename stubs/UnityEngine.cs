@@ -173,7 +173,6 @@ namespace UnityEngine
 	public class AnimationState
 	{
 		public string name;
-		public AnimationClip clip;
 		public float normalizedTime;
 	}
 
@@ -181,7 +180,7 @@ namespace UnityEngine
 	{
 		readonly List<AnimationState> states = new List<AnimationState>();
 		public AnimationState this[string name] { get { return states.Find(s => s.name == name); } }
-		public void AddClip(AnimationClip clip, string newName) { states.Add(new AnimationState { name = newName, clip = clip }); }
+		public void AddClip(AnimationClip clip, string newName) { states.Add(new AnimationState { name = newName }); }
 		public IEnumerator GetEnumerator() { return states.GetEnumerator(); }
 
 		/// <summary>Rewinds the named state; false when there is none.</summary>
