@@ -28,7 +28,6 @@ public class SceneStyle : MonoBehaviour
 			foreach(var setTexture in SetTextures){
 				var propMat = new MaterialPropertyBlock();
 				setTexture.Renderer.GetPropertyBlock(propMat);
-				propMat.Clear();
 				var tex = Resources.Load<Texture2D>(setTexture.TextureResource);
 				// At runtime this assigns to an instanced material. In edit mode a property block
 				// is used instead, so shared material assets are not modified.

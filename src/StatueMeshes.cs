@@ -4,7 +4,7 @@ using I2.Loc;
 public class StatueMeshes : ScriptableObject
 {
 	const string assetName = "StatueMeshes";
-	const string path = "Meshes/Statues/Resources";
+	const string path = "Assets/Meshes/Statues/Resources";
 
 	static StatueMeshes instance;
 	
@@ -101,7 +101,7 @@ public class StatueMeshes : ScriptableObject
 			{
 				var part = go.transform.GetChild(prefabCount);
 				UnityEditor.EditorUtility.DisplayCancelableProgressBar("Prefabs", part.name, prefabCount / (float)go.transform.childCount);
-				UnityEditor.PrefabUtility.CreatePrefab("Assets/Resources/Prefabs/StatuePrefabs/" + part.name + ".prefab", part.gameObject);
+				UnityEditor.PrefabUtility.CreatePrefab("Assets/Resources/Prefabs/StatuePrefabs/Statue" + (i + 1) + "_" + part.name + ".prefab", part.gameObject);
 				prefabCount++;
 			}
 		}

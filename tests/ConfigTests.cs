@@ -74,13 +74,14 @@ public class ConfigTests : EngineTest
 		var meshes = StatueMeshes.Instance;
 		Assert.Equal(10, meshes.Statues.Length);
 		Assert.All(meshes.Statues, statue => Assert.Equal(5, statue.PartNames.Length));
-		Assert.Contains("MeshFilter", File.ReadAllText("Assets/Resources/Prefabs/StatuePrefabs/part5.prefab"));
+		Assert.Contains("MeshFilter", File.ReadAllText("Assets/Resources/Prefabs/StatuePrefabs/Statue1_part1.prefab"));
+		Assert.Contains("MeshFilter", File.ReadAllText("Assets/Resources/Prefabs/StatuePrefabs/Statue10_part5.prefab"));
 		Assert.Empty(Object.FindObjectsOfType<GameObject>());
 
 		meshes.LocalizePartNames();
 		Assert.Equal("Statue 10 Pedestal", meshes.Statues[9].PartNames[4]);
 
 		StatueMeshes.Create();
-		Assert.True(File.Exists("Meshes/Statues/Resources/StatueMeshes.asset"));
+		Assert.True(File.Exists("Assets/Meshes/Statues/Resources/StatueMeshes.asset"));
 	}
 }
