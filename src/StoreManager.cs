@@ -469,11 +469,11 @@ public class StoreManager : SingletonMonoBehaviour<StoreManager>
 		{
             GooglePurchase transaction = transactionsToConfirm[0];
 			var transactionId = transaction.orderId;
-			var status = SingletonMonoBehaviour<KongregateIntegration>.Instance.ReceiptStatus(transactionId);
+			var status = KongregateIntegration.Instance.ReceiptStatus(transactionId);
 			if(status != "PROCESSING")
 			{
 				Debug.Log("Verification for "+ transactionId + " is " + status);
-				var storeItem = SingletonMonoBehaviour<StoreManager>.Instance.FindItem(transaction.productId);
+				var storeItem = StoreManager.Instance.FindItem(transaction.productId);
 				// An unknown product is still removed from the queue, but it is neither credited
 				// nor consumed.
 				if(storeItem == null)
@@ -543,7 +543,7 @@ public class StoreManager : SingletonMonoBehaviour<StoreManager>
 		// The order id is queued and registered before verification starts, so ReceiptStatus can
 		// find it.
 		transactionsToConfirm.Add(purchase);
-		SingletonMonoBehaviour<KongregateIntegration>.Instance.WaitForReceiptVerification(purchase.orderId, purchase);
+		KongregateIntegration.Instance.WaitForReceiptVerification(purchase.orderId, purchase);
 		
 		KongregateAPI.GetAPI().Mtx.VerifyGoogleReceipt(purchase.originalJson, purchase.signature);
 	}
